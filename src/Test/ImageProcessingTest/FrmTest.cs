@@ -30,6 +30,8 @@ namespace ImageProcessingTest
         private Bitmap DstBmp;
         private TMatrix SrcImg;
         private TMatrix DestImg;
+        private BitmapData SrcBmpData;
+        private BitmapData DstBmpData;
 
         #region
         private void FrmTest_Load(object sender, EventArgs e)
@@ -50,6 +52,7 @@ namespace ImageProcessingTest
             DstBmp = (Bitmap)ImageProcessingTest.Properties.Resources.Test.Clone();
 
             GetImageData();
+            UnlockImageData();
             UpdateCanvasLayer();
             CmbName_SelectedIndexChanged(sender, e);
         }
@@ -67,6 +70,7 @@ namespace ImageProcessingTest
                 open.Dispose();
                 Application.DoEvents();
                 GetImageData();
+                UnlockImageData();
                 UpdateCanvasLayer();
                 ShowProcessingResult();
             }
@@ -1357,8 +1361,8 @@ namespace ImageProcessingTest
         }
         private unsafe void GetImageData()
         {
-            BitmapData SrcBmpData = SrcBmp.LockBits(new Rectangle(0, 0, SrcBmp.Width, SrcBmp.Height), ImageLockMode.ReadWrite, SrcBmp.PixelFormat);
-            BitmapData DstBmpData = DstBmp.LockBits(new Rectangle(0, 0, DstBmp.Width, DstBmp.Height), ImageLockMode.ReadWrite, DstBmp.PixelFormat);
+            SrcBmpData = SrcBmp.LockBits(new Rectangle(0, 0, SrcBmp.Width, SrcBmp.Height), ImageLockMode.ReadWrite, SrcBmp.PixelFormat);
+            DstBmpData = DstBmp.LockBits(new Rectangle(0, 0, DstBmp.Width, DstBmp.Height), ImageLockMode.ReadWrite, DstBmp.PixelFormat);
 
             ImgWidth = SrcBmp.Width;
             ImgHeight = SrcBmp.Height;
@@ -1382,7 +1386,10 @@ namespace ImageProcessingTest
                 SrcImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, 0, 4, Src);
                 DestImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, 0, 4, Dest);
             }
+        }
 
+        private void UnlockImageData()
+        {
             SrcBmp.UnlockBits(SrcBmpData);
             DstBmp.UnlockBits(DstBmpData);
         }
@@ -1391,6 +1398,7 @@ namespace ImageProcessingTest
         private unsafe void ShowProcessingResult()
         {
             Busy = true;
+            GetImageData();
             Stopwatch sw = new Stopwatch();
             sw.Start();
             switch (CmbName.SelectedItem.ToString())
@@ -1668,6 +1676,7 @@ namespace ImageProcessingTest
             }
             sw.Stop();
             LblTimeUse.Text = "执行时间:  " + sw.ElapsedMilliseconds.ToString() + " ms";
+            UnlockImageData();
             CanvasDst.Invalidate();
             Busy = false;
         }
@@ -1734,7 +1743,9 @@ namespace ImageProcessingTest
 
                 BitmapData SrcBmpData = open.LockBits(new Rectangle(0, 0, open.Width, open.Height), ImageLockMode.ReadWrite, open.PixelFormat);
 
+                GetImageData();
                 ImageProcessingApi.ColorTransfer((byte*)SrcBmpData.Scan0, Src, Dest, open.Width, open.Height, SrcBmpData.Stride, ImgWidth, ImgHeight, ImgStride);
+                UnlockImageData();
 
                 open.UnlockBits(SrcBmpData);
                 open.Dispose();
