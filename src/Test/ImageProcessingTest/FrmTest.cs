@@ -1361,7 +1361,7 @@ namespace ImageProcessingTest
         }
         private unsafe void GetImageData()
         {
-            SrcBmpData = SrcBmp.LockBits(new Rectangle(0, 0, SrcBmp.Width, SrcBmp.Height), ImageLockMode.ReadWrite, SrcBmp.PixelFormat);
+            SrcBmpData = SrcBmp.LockBits(new Rectangle(0, 0, SrcBmp.Width, SrcBmp.Height), ImageLockMode.ReadOnly, SrcBmp.PixelFormat);
             DstBmpData = DstBmp.LockBits(new Rectangle(0, 0, DstBmp.Width, DstBmp.Height), ImageLockMode.ReadWrite, DstBmp.PixelFormat);
 
             ImgWidth = SrcBmp.Width;
