@@ -55,3 +55,17 @@ inline int Border(int EdgeBehavior)
 {
     return EdgeBehavior == 0 ? cv::BORDER_REPLICATE : cv::BORDER_REFLECT;
 }
+
+// The value below which CutLimit of the histogram's count lies, and the one above which it lies
+template <typename T>
+void Limits(const T *Hist, double CutLimit, int &Low, int &High)
+{
+    double Total = 0, Sum = 0;
+    for (int V = 0; V < 256; V++)
+        Total += Hist[V];
+    for (Low = 0; Low < 255 && (Sum += Hist[Low]) <= CutLimit * Total; Low++)
+        ;
+    Sum = 0;
+    for (High = 255; High > 0 && (Sum += Hist[High]) <= CutLimit * Total; High--)
+        ;
+}

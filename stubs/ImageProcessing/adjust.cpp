@@ -4,19 +4,6 @@
 #include <cmath>
 #include <vector>
 
-// The value below which CutLimit of the histogram's count lies, and the one above which it lies
-static void Limits(const double *Hist, double CutLimit, int &Low, int &High)
-{
-    double Total = 0, Sum = 0;
-    for (int i = 0; i < 256; i++)
-        Total += Hist[i];
-    for (Low = 0; Low < 255 && (Sum += Hist[Low]) <= CutLimit * Total; Low++)
-        ;
-    Sum = 0;
-    for (High = 255; High > 0 && (Sum += Hist[High]) <= CutLimit * Total; High--)
-        ;
-}
-
 // Stretches each channel (or all together when Joint) so that CutLimit of its pixels clip at each end;
 // Neutral pulls the channel means together, Enhanced also brings them to the middle grey.
 static void Stretch(const cv::Mat &Colour, cv::Mat &Result, double CutLimit, bool Enhanced, bool Joint, bool Neutral)
