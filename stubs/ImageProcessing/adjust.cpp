@@ -72,20 +72,11 @@ static void ApplyTable(const unsigned char *Src, unsigned char *Dest, int Width,
     Process(Src, Dest, Width, Height, Stride, Channel, [&](const cv::Mat &In, cv::Mat &Out) { cv::LUT(In, Table, Out); });
 }
 
-static bool Valid(const TMatrix *Src, const TMatrix *Dest)
-{
-    return Src && Dest && Src->Data && Dest->Data && Src->Width > 0 && Src->Height > 0 && Src->Channel >= 1 && Src->Channel <= 4;
-}
-
 // Photoshop levels: [InputLeft, InputRight] is stretched to [0, 1], bent by the midtone Gamma (> 1 brightens,
 // as Photoshop's middle slider) and laid on [OutputLeft, OutputRight] (OutputLeft > OutputRight inverts).
 IS_API void Level(unsigned char *Src, unsigned char *Dest, int Width, int Height, int Stride, int InputLeft, double Gamma, int InputRight, int OutputLeft, int OutputRight)
 {
-    InputLeft = std::min(255, std::max(0, InputLeft));
-    InputRight = std::min(255, std::max(0, InputRight));
-    OutputLeft = std::min(255, std::max(0, OutputLeft));
-    OutputRight = std::min(255, std::max(0, OutputRight));
-    double Exponent = 1.0 / std::max(0.01, Gamma);
+    double Exponent = 1.0 / Gamma;
     cv::Mat Table(1, 256, CV_8U);
     for (int V = 0; V < 256; V++)
     {
@@ -104,8 +95,6 @@ IS_API void Level(unsigned char *Src, unsigned char *Dest, int Width, int Height
 // above 0 (+100: a threshold at middle grey). 0, 0 is the identity.
 IS_API void AdjustBrightnessAndContrast(unsigned char *Src, unsigned char *Dest, int Width, int Height, int Stride, int Brightness, int Contrast)
 {
-    Brightness = std::min(100, std::max(-100, Brightness));
-    Contrast = std::min(100, std::max(-100, Contrast));
     double Factor = Contrast <= 0 ? (100 + Contrast) / 100.0 : (Contrast >= 100 ? 1e6 : 100.0 / (100 - Contrast));
     cv::Mat Table(1, 256, CV_8U);
     for (int V = 0; V < 256; V++)
@@ -119,8 +108,6 @@ IS_API void AdjustBrightnessAndContrast(unsigned char *Src, unsigned char *Dest,
 // Photoshop desaturate: grey = (max + min) / 2 of B, G, R, written to all three
 IS_API void Desaturate(TMatrix *Src, TMatrix *Dest)
 {
-    if (!Valid(Src, Dest))
-        return;
     Process(Src->Data, Dest->Data, Src->Width, Src->Height, Src->WidthStep, Src->Channel, [&](const cv::Mat &In, cv::Mat &Out) {
         Out.create(In.size(), In.type());
         int Channels = In.channels();
@@ -158,8 +145,6 @@ IS_API void HistEqualize(unsigned char *Src, unsigned char *Dest, int Width, int
 // 255 - v on each colour channel
 IS_API int Invert(TMatrix *Src, TMatrix *Dest)
 {
-    if (!Valid(Src, Dest))
-        return IS_RET_OK;
     Process(Src->Data, Dest->Data, Src->Width, Src->Height, Src->WidthStep, Src->Channel, [&](const cv::Mat &In, cv::Mat &Out) { cv::bitwise_not(In, Out); });
     return IS_RET_OK;
 }
@@ -167,7 +152,7 @@ IS_API int Invert(TMatrix *Src, TMatrix *Dest)
 // Photoshop posterize: 0..255 cut into Level equal bins, bin i becomes i * 255 / (Level - 1)
 IS_API void Posterize(unsigned char *Src, unsigned char *Dest, int Width, int Height, int Stride, unsigned char Level)
 {
-    int Levels = std::max(2, int(Level));
+    int Levels = Level;
     cv::Mat Table(1, 256, CV_8U);
     for (int V = 0; V < 256; V++)
         Table.at<unsigned char>(V) = cv::saturate_cast<unsigned char>((V * Levels / 256) * 255.0 / (Levels - 1));
@@ -182,10 +167,8 @@ IS_API void Threshold(unsigned char *Src, unsigned char *Dest, int Width, int He
         cv::Mat Grey, Mask;
         if (Channels == 3)
             cv::cvtColor(In, Grey, cv::COLOR_BGR2GRAY);
-        else if (Channels == 1)
-            Grey = In;
         else
-            cv::transform(In, Grey, cv::Mat(1, Channels, CV_32F, cv::Scalar(1.0 / Channels)));
+            Grey = In;
         Mask = Grey >= Value; // 255 where white, 0 elsewhere
         if (Channels == 1)
             Out = Mask;
@@ -198,9 +181,6 @@ IS_API void Threshold(unsigned char *Src, unsigned char *Dest, int Width, int He
 // image as it is; Gamma 0, the limit of the curve, sends every value but 0 to 255)
 IS_API int GammaCorrection1(TMatrix *Src, TMatrix *Dest, double Gamma)
 {
-    if (!Valid(Src, Dest))
-        return IS_RET_OK;
-    Gamma = std::max(0.0, Gamma);
     cv::Mat Table(1, 256, CV_8U);
     Table.at<unsigned char>(0) = 0;
     for (int V = 1; V < 256; V++)

@@ -37,38 +37,30 @@ IS_API void ColorTransfer(unsigned char *SrcImg /*the reference image opened by 
                           unsigned char *SyntheticImg /*result, same geometry as DstImg*/, int WidthS, int HeightS, int StrideS,
                           int WidthD, int HeightD, int StrideD)
 {
-    if (!SrcImg || !DstImg || !SyntheticImg || WidthS <= 0 || HeightS <= 0 || WidthD <= 0 || HeightD <= 0)
-        return;
-    try
-    {
-        int ChannelsS = ChannelsOf(WidthS, StrideS), ChannelsD = ChannelsOf(WidthD, StrideD);
-        cv::Mat LabS, MaskS, LabD, MaskD;
-        ToLab(SrcImg, WidthS, HeightS, StrideS, ChannelsS, LabS, MaskS);
-        ToLab(DstImg, WidthD, HeightD, StrideD, ChannelsD, LabD, MaskD);
-        cv::Scalar MeanS, StdS, MeanD, StdD;
-        cv::meanStdDev(LabS, MeanS, StdS, MaskS);
-        cv::meanStdDev(LabD, MeanD, StdD, MaskD);
+    int ChannelsS = ChannelsOf(WidthS, StrideS), ChannelsD = ChannelsOf(WidthD, StrideD);
+    cv::Mat LabS, MaskS, LabD, MaskD;
+    ToLab(SrcImg, WidthS, HeightS, StrideS, ChannelsS, LabS, MaskS);
+    ToLab(DstImg, WidthD, HeightD, StrideD, ChannelsD, LabD, MaskD);
+    cv::Scalar MeanS, StdS, MeanD, StdD;
+    cv::meanStdDev(LabS, MeanS, StdS, MaskS);
+    cv::meanStdDev(LabD, MeanD, StdD, MaskD);
 
-        // A grey current image stays grey: only its lightness takes the reference's statistics
-        int Transferred = ChannelsD == 1 ? 1 : 3;
-        std::vector<cv::Mat> Planes;
-        cv::split(LabD, Planes);
-        for (int C = 0; C < Transferred; C++)
-        {
-            double Scale = StdD[C] > 1e-6 ? StdS[C] / StdD[C] : 1.0;
-            Planes[C].convertTo(Planes[C], CV_32F, Scale, MeanS[C] - MeanD[C] * Scale);
-        }
-        cv::Mat Lab, Colour;
-        cv::merge(Planes, Lab);
-        cv::cvtColor(Lab, Colour, cv::COLOR_Lab2BGR);
-        if (ChannelsD == 1)
-            cv::cvtColor(Colour, Colour, cv::COLOR_BGR2GRAY);
-        Colour.convertTo(Colour, CV_8U, 255);
-
-        // Written by Process, which copies the current image's alpha through
-        Process(DstImg, SyntheticImg, WidthD, HeightD, StrideD, ChannelsD, [&](const cv::Mat &, cv::Mat &Out) { Out = Colour; });
-    }
-    catch (const cv::Exception &)
+    // A grey current image stays grey: only its lightness takes the reference's statistics
+    int Transferred = ChannelsD == 1 ? 1 : 3;
+    std::vector<cv::Mat> Planes;
+    cv::split(LabD, Planes);
+    for (int C = 0; C < Transferred; C++)
     {
+        double Scale = StdD[C] > 1e-6 ? StdS[C] / StdD[C] : 1.0;
+        Planes[C].convertTo(Planes[C], CV_32F, Scale, MeanS[C] - MeanD[C] * Scale);
     }
+    cv::Mat Lab, Colour;
+    cv::merge(Planes, Lab);
+    cv::cvtColor(Lab, Colour, cv::COLOR_Lab2BGR);
+    if (ChannelsD == 1)
+        cv::cvtColor(Colour, Colour, cv::COLOR_BGR2GRAY);
+    Colour.convertTo(Colour, CV_8U, 255);
+
+    // Written by Process, which copies the current image's alpha through
+    Process(DstImg, SyntheticImg, WidthD, HeightD, StrideD, ChannelsD, [&](const cv::Mat &, cv::Mat &Out) { Out = Colour; });
 }
