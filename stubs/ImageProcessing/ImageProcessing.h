@@ -8,7 +8,10 @@
 
 enum IS_RET
 {
-    IS_RET_OK
+    IS_RET_OK,
+    IS_RET_ERR_OUTOFMEMORY,
+    IS_RET_ERR_STACKOVERFLOW,
+    IS_RET_ERR_NULLREFERENCE
 };
 
 // Same layout as the C# struct TMatrix

@@ -106,8 +106,10 @@ IS_API void AdjustBrightnessAndContrast(unsigned char *Src, unsigned char *Dest,
 }
 
 // Photoshop desaturate: grey = (max + min) / 2 of B, G, R, written to all three
-IS_API void Desaturate(TMatrix *Src, TMatrix *Dest)
+IS_API int Desaturate(TMatrix *Src, TMatrix *Dest)
 {
+    if (!Src->Data || !Dest->Data)
+        return IS_RET_ERR_NULLREFERENCE;
     Process(Src->Data, Dest->Data, Src->Width, Src->Height, Src->WidthStep, Src->Channel, [&](const cv::Mat &In, cv::Mat &Out) {
         Out.create(In.size(), In.type());
         int Channels = In.channels();
@@ -128,6 +130,7 @@ IS_API void Desaturate(TMatrix *Src, TMatrix *Dest)
             }
         }
     });
+    return IS_RET_OK;
 }
 
 // Histogram equalisation of each channel on its own
@@ -145,6 +148,8 @@ IS_API void HistEqualize(unsigned char *Src, unsigned char *Dest, int Width, int
 // 255 - v on each colour channel
 IS_API int Invert(TMatrix *Src, TMatrix *Dest)
 {
+    if (!Src->Data || !Dest->Data)
+        return IS_RET_ERR_NULLREFERENCE;
     Process(Src->Data, Dest->Data, Src->Width, Src->Height, Src->WidthStep, Src->Channel, [&](const cv::Mat &In, cv::Mat &Out) { cv::bitwise_not(In, Out); });
     return IS_RET_OK;
 }
@@ -181,6 +186,8 @@ IS_API void Threshold(unsigned char *Src, unsigned char *Dest, int Width, int He
 // image as it is; Gamma 0, the limit of the curve, sends every value but 0 to 255)
 IS_API int GammaCorrection1(TMatrix *Src, TMatrix *Dest, double Gamma)
 {
+    if (!Src->Data || !Dest->Data)
+        return IS_RET_ERR_NULLREFERENCE;
     cv::Mat Table(1, 256, CV_8U);
     Table.at<unsigned char>(0) = 0;
     for (int V = 1; V < 256; V++)

@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -69,6 +71,23 @@ namespace ImageProcessingTest.Tests
             {
                 byte[,,] S = Px(Form, "SrcBmp");
                 Each(Form, (x, y, c, v) => c == 3 ? v == S[y, x, 3] : Math.Abs(v - (S[y, x, 0] + S[y, x, 2]) / 2.0) <= 2);
+            }
+        }
+
+        [Fact]
+        public void DesaturateLeavesAnUnlistedFormatAsItIs()
+        {
+            Bitmap Image = new Bitmap(64, 48, PixelFormat.Format32bppRgb);
+            using (Graphics g = Graphics.FromImage(Image))
+            {
+                g.Clear(Color.Orange);
+            }
+            using (FrmTest Form = FormDriver.Start())
+            {
+                FormDriver.Click(Form, "CmdOpen", FormDriver.Write(Image));
+                byte[,,] Before = Px(Form);
+                FormDriver.Find<ComboBox>(Form, "CmbName").SelectedItem = "去色";
+                Assert.Equal(Before, Px(Form));
             }
         }
 

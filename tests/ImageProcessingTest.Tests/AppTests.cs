@@ -33,6 +33,19 @@ namespace ImageProcessingTest.Tests
             return P.Cast<byte>().Where((v, i) => i % P.GetLength(2) == Channel).Max();
         }
 
+        // The colour that the screen shows at (X, 20) of the control, a few levels off on a display of fewer colours
+        private static Color OnScreen(Control Canvas, int X)
+        {
+            using (Bitmap Screen = new Bitmap(1, 1))
+            {
+                using (Graphics g = Graphics.FromImage(Screen))
+                {
+                    g.CopyFromScreen(Canvas.PointToScreen(new Point(X, 20)), Point.Empty, new Size(1, 1));
+                }
+                return Screen.GetPixel(0, 0);
+            }
+        }
+
         [Fact]
         public void StartShowsThePlaceholderThroughAutoLevel()
         {
@@ -87,6 +100,10 @@ namespace ImageProcessingTest.Tests
                 FormDriver.Set(Form, "ChkFullPreview", false);
                 Assert.True(Canvas.AutoScroll);
                 Assert.Equal(new Size(900, 700), Canvas.AutoScrollMinSize);
+                Assert.InRange(OnScreen(Canvas, 20).R, 12, 28);
+                Canvas.AutoScrollPosition = new Point(100, 0);
+                Application.DoEvents();
+                Assert.InRange(OnScreen(Canvas, 20).R, 112, 128);
                 FormDriver.Set(Form, "ChkFullPreview", true);
                 Assert.False(Canvas.AutoScroll);
             }

@@ -16,6 +16,8 @@ namespace ImageProcessingTest.Tests
         static FormDriver()
         {
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
+            // Mono's file dialog falls back to the desktop when its remembered folder is gone, and stops if that is missing too
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", AppDomain.CurrentDomain.BaseDirectory);
         }
 
         public static FrmTest Start()

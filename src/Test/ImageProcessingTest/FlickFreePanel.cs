@@ -8,5 +8,16 @@ namespace ImageProcessingTest
         {
             this.DoubleBuffered = true;
         }
+
+        // Mono's double buffer leaves a panel with scroll bars blank, so only a panel that doesn't scroll keeps it
+        public override bool AutoScroll
+        {
+            get { return base.AutoScroll; }
+            set
+            {
+                base.AutoScroll = value;
+                this.DoubleBuffered = !value;
+            }
+        }
     }
 }

@@ -1371,6 +1371,7 @@ namespace ImageProcessingTest
             Src = (byte*)SrcBmpData.Scan0;
             Dest = (byte*)DstBmpData.Scan0;
 
+            SrcImg = DestImg = new TMatrix();
             if (SrcBmpData.PixelFormat == PixelFormat.Format8bppIndexed)
             {
                 SrcImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, 0, 1, Src);
