@@ -65,6 +65,8 @@ namespace ImageProcessingTest
             {
                 Bitmap open = (Bitmap)Image.FromFile(dlgOpen.FileName);
 
+                SrcBmp.Dispose();
+                DstBmp.Dispose();
                 SrcBmp = (Bitmap)open.Clone();
                 DstBmp = (Bitmap)open.Clone();
                 open.Dispose();
