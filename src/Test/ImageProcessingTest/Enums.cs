@@ -1,6 +1,3 @@
-using System.Windows.Forms;
-
-
 namespace ImageProcessingTest
 {
     internal enum IS_RET : int

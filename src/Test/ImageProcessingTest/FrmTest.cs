@@ -313,8 +313,8 @@ namespace ImageProcessingTest
                                 }
                                 for (int i = 0; i < 256; i++)
                                 {
-                                    this.CmbParaFour.Items.Add((i).ToString());
-                                    this.CmbParaFive.Items.Add((i).ToString());
+                                    this.CmbParaFour.Items.Add(i.ToString());
+                                    this.CmbParaFive.Items.Add(i.ToString());
                                 }
 
                                 CmbParaOne.SelectedIndex = 0;
@@ -1376,18 +1376,18 @@ namespace ImageProcessingTest
             SrcImg = DestImg = new TMatrix();
             if (SrcBmpData.PixelFormat == PixelFormat.Format8bppIndexed)
             {
-                SrcImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, 0, 1, Src);
-                DestImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, 0, 1, Dest);
+                SrcImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, IS_DEPTH.IS_DEPTH_8U, 1, Src);
+                DestImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, IS_DEPTH.IS_DEPTH_8U, 1, Dest);
             }
             else if (SrcBmpData.PixelFormat == PixelFormat.Format24bppRgb)
             {
-                SrcImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, 0, 3, Src);
-                DestImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, 0, 3, Dest);
+                SrcImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, IS_DEPTH.IS_DEPTH_8U, 3, Src);
+                DestImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, IS_DEPTH.IS_DEPTH_8U, 3, Dest);
             }
             else if ((SrcBmpData.PixelFormat == PixelFormat.Format32bppArgb) && (DstBmpData.PixelFormat == PixelFormat.Format32bppArgb))
             {
-                SrcImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, 0, 4, Src);
-                DestImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, 0, 4, Dest);
+                SrcImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, IS_DEPTH.IS_DEPTH_8U, 4, Src);
+                DestImg = new TMatrix(ImgWidth, ImgHeight, ImgStride, IS_DEPTH.IS_DEPTH_8U, 4, Dest);
             }
         }
 
@@ -1711,8 +1711,8 @@ namespace ImageProcessingTest
             int autoHeight;
             if ((SrcWidth > DestWidth) || (SrcHeight > DestHeight))
             {
-                double ratioX = (double)DestWidth / (double)SrcWidth;
-                double ratioY = (double)DestHeight / (double)SrcHeight;
+                double ratioX = (double)DestWidth / SrcWidth;
+                double ratioY = (double)DestHeight / SrcHeight;
                 if (ratioX < ratioY)
                 {
                     autoWidth = DestWidth;
