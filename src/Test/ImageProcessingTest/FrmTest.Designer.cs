@@ -122,6 +122,7 @@ namespace ImageProcessingTest
             // 
             // CmbType
             // 
+            this.CmbType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.CmbType.FormattingEnabled = true;
             this.CmbType.ItemHeight = 12;
             this.CmbType.Location = new System.Drawing.Point(172, 12);
@@ -132,6 +133,7 @@ namespace ImageProcessingTest
             // 
             // CmbName
             // 
+            this.CmbName.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.CmbName.Font = new System.Drawing.Font("宋体", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.CmbName.FormattingEnabled = true;
             this.CmbName.ItemHeight = 12;
@@ -192,6 +194,7 @@ namespace ImageProcessingTest
             // 
             // CmbParaOne
             // 
+            this.CmbParaOne.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.CmbParaOne.FormattingEnabled = true;
             this.CmbParaOne.Location = new System.Drawing.Point(93, 9);
             this.CmbParaOne.MaxDropDownItems = 50;
@@ -231,6 +234,7 @@ namespace ImageProcessingTest
             // 
             // CmbParaTwo
             // 
+            this.CmbParaTwo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.CmbParaTwo.FormattingEnabled = true;
             this.CmbParaTwo.Location = new System.Drawing.Point(93, 9);
             this.CmbParaTwo.MaxDropDownItems = 50;
@@ -270,6 +274,7 @@ namespace ImageProcessingTest
             // 
             // CmbParaThree
             // 
+            this.CmbParaThree.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.CmbParaThree.FormattingEnabled = true;
             this.CmbParaThree.Location = new System.Drawing.Point(93, 9);
             this.CmbParaThree.MaxDropDownItems = 50;
@@ -308,6 +313,7 @@ namespace ImageProcessingTest
             // 
             // CmbParaFive
             // 
+            this.CmbParaFive.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.CmbParaFive.FormattingEnabled = true;
             this.CmbParaFive.Location = new System.Drawing.Point(93, 9);
             this.CmbParaFive.MaxDropDownItems = 50;
@@ -346,6 +352,7 @@ namespace ImageProcessingTest
             // 
             // CmbParaFour
             // 
+            this.CmbParaFour.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.CmbParaFour.FormattingEnabled = true;
             this.CmbParaFour.Location = new System.Drawing.Point(93, 9);
             this.CmbParaFour.MaxDropDownItems = 50;
