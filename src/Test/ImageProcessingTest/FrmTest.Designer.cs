@@ -124,7 +124,6 @@ namespace ImageProcessingTest
             // 
             this.CmbType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.CmbType.FormattingEnabled = true;
-            this.CmbType.ItemHeight = 12;
             this.CmbType.Location = new System.Drawing.Point(172, 12);
             this.CmbType.Name = "CmbType";
             this.CmbType.Size = new System.Drawing.Size(172, 20);
@@ -136,7 +135,6 @@ namespace ImageProcessingTest
             this.CmbName.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.CmbName.Font = new System.Drawing.Font("宋体", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.CmbName.FormattingEnabled = true;
-            this.CmbName.ItemHeight = 12;
             this.CmbName.Location = new System.Drawing.Point(172, 48);
             this.CmbName.MaxDropDownItems = 20;
             this.CmbName.Name = "CmbName";
